@@ -1,0 +1,5 @@
+public class DamageInfo
+{
+    public bool burn;
+    public bool freeze;
+}

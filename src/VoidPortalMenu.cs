@@ -1,0 +1,9 @@
+public class VoidPortalMenu : UIElement
+{
+    public static VoidPortalMenu Instance;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+}

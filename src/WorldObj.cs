@@ -1,0 +1,5 @@
+[System.Serializable]
+public class WorldObj
+{
+    public string Scene = "World";
+}
