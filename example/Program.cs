@@ -243,7 +243,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints each visible text, sprite and slider; repeated lines are counted.
+    /// Prints each visible text, sprite and slider; a line that repeats is printed once, counted.
     /// </summary>
     private static void Show()
     {
@@ -268,13 +268,7 @@ public static class Program
                 lines.Add($"{path}: [{image.sprite?.name ?? "colour"}] {image.color.a * alpha:0.00}");
             if (slider != null) lines.Add($"{path}: {slider.value:0.#}/{slider.maxValue:0.#}{fade}");
         }
-        for (int i = 0; i < lines.Count;)
-        {
-            int n = 1;
-            while (i + n < lines.Count && lines[i + n] == lines[i]) n++;
-            Console.WriteLine(n > 1 ? $"{lines[i]} x{n}" : lines[i]);
-            i += n;
-        }
+        foreach (var line in lines.GroupBy(x => x)) Console.WriteLine(line.Count() > 1 ? $"{line.Key} x{line.Count()}" : line.Key);
     }
 
     private static IEnumerable<string> Path(Transform t)

@@ -34,6 +34,9 @@ public class InventoryScript : UIElement
             GameObject slotObj = Instantiate(itemSlot, slotParent);
             ItemSlotScript slot = slotObj.GetComponent<ItemSlotScript>();
             slot.UpdateSlot(Inventory.GetSlot(i));
+            int index = i;
+            slot.hover = () => OnHover(index);
+            slot.stophover = () => info.Show(false);
             slots.Add(slot);
         }
 
