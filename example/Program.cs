@@ -102,12 +102,12 @@ public static class Program
         {
             biomes = new List<Biome> { new Biome { name = "Plains", height = 0.3f }, new Biome { name = "Woods", height = 0.7f } }
         };
-        generator.voronoiFreq = 1;
-        generator.voronoiDispl = 0.5f;
-        generator.billowFreq = 1;
+        generator.voronoiFreq = 2;
+        generator.voronoiDispl = 0.7f;
+        generator.billowFreq = 2;
         generator.billowIacur = 2;
         generator.billowPersist = 0.5f;
-        generator.billowOctaves = 3;
+        generator.billowOctaves = 2;
         var grass = Tile<Tile>("Grass");
         generator.tileLayers = new List<GeneratedTiles>
         {

@@ -57,7 +57,7 @@ namespace LibNoise.Generator
     /// <summary>
     /// Cells: one seed point per unit cell. The value is the displacement times a value in [-1, 1]
     /// fixed for the cell of the nearest point, plus, with distance on, the distance to that point
-    /// scaled to about [-1, 1].
+    /// scaled from [0, √3] to [-1, 1].
     /// </summary>
     public class Voronoi : ModuleBase
     {
@@ -96,7 +96,7 @@ namespace LibNoise.Generator
                 }
             }
             double value = displacement * (Noise.Unit(cell * 0x2C1B3C6Du) * 2 - 1);
-            return distance ? value + Math.Sqrt(nearest) * 2 - 1 : value;
+            return distance ? value + Math.Sqrt(nearest / 3) * 2 - 1 : value;
         }
     }
 
