@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// A window of the HUD that fades in and out. At most the elements of the scene count as open.
+/// A window of the HUD that fades in and out. Only the elements in the scene count as open.
 /// </summary>
 public class UIElement : MonoBehaviour
 {

@@ -40,15 +40,18 @@ public class WorldTests
         {
             generator.noiseType = generator.biomeType = type;
             generator.GenerateNew(true);
+            Assert.Equal("Generating world...", WorldLoadingManager.instance.text.text);
             var cells = Game.Cells(generator.baseTilemap);
             Assert.Contains(cells, x => x.Value != null && Mathf.Abs(x.Key.x) < 20 && Mathf.Abs(x.Key.y) < 20);
             Assert.All(cells.Where(x => Mathf.Abs(x.Key.x) == 40 || Mathf.Abs(x.Key.y) == 40), x => Assert.Null(x.Value));
             foreach (var layer in generator.tileLayers)
             {
                 var map = generator.tilemapLayers[layer.name];
-                Assert.Equal(layer.layer, map.GetComponent<TilemapRenderer>().sortingOrder);
+                Assert.Equal((layer.name, layer.layer), (map.name, map.GetComponent<TilemapRenderer>().sortingOrder));
                 Assert.All(Game.Cells(map).Where(x => x.Value != null), x => Assert.Same(cells[x.Key], x.Value));
             }
+            Assert.Equal(cells.Count(x => x.Value != null),
+                generator.tilemapLayers.Values.Sum(x => Game.Cells(x).Count(y => y.Value != null)));
         }
     }
 
