@@ -257,12 +257,12 @@ public static class Program
                 alpha *= group?.alpha ?? 1;
                 if (group?.ignoreParentGroups ?? false) break;
             }
+            if (alpha <= 0) continue;
             string path = string.Join("/", Path(o.transform).Reverse());
             string fade = alpha < 1 ? $" (alpha {alpha:0.00})" : "";
             var text = o.GetComponent<TextMeshProUGUI>();
             var image = o.GetComponent<Image>();
             var slider = o.GetComponent<Slider>();
-            if (alpha <= 0) continue;
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add($"{path}: \"{text.text}\"{fade}");
             if (image != null && image.color.a > 0)
                 lines.Add($"{path}: [{image.sprite?.name ?? "colour"}] {image.color.a * alpha:0.00}");
@@ -284,13 +284,14 @@ public static class Program
         var generator = TileGenerator.Instance;
         int min = -(generator.size / 2);
         var trees = Object.FindObjectsOfType<Entity>().Select(x => Cell(x.transform.position)).ToHashSet();
+        var portal = Cell(generator.portal.transform.position);
         for (int y = min + generator.size - 1; y >= min; y--)
         {
             var row = new char[generator.size];
             for (int x = min; x < min + generator.size; x++)
             {
                 var cell = new Vector3Int(x, y, 0);
-                row[x - min] = cell == Cell(generator.portal.transform.position) ? 'O'
+                row[x - min] = cell == portal ? 'O'
                     : trees.Contains(cell) ? 'T' : generator.baseTilemap.GetTile(cell)?.name[0] ?? '~';
             }
             Console.WriteLine(new string(row));
