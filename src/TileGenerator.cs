@@ -114,7 +114,7 @@ public class TileGenerator : MonoBehaviour
         // OnValidate also runs in the editor, so regeneration happens only in play mode.
         if (!Application.isPlaying)
             return;
-        if (regenerateOnValidate) Generate(null);
+        if (regenerateOnValidate) GenerateNew(false);
     }
 
     private void Generate(Player p)
@@ -131,7 +131,8 @@ public class TileGenerator : MonoBehaviour
             gm.Rpc_SetSeed(rng);
         }
 
-        // Entities from an earlier pass are destroyed before the list is cleared.
+        // Entities from an earlier pass are destroyed before the list is cleared, and spawned again.
+        if (generatedEntities.Count > 0) gm.GeneratedEntities = false;
         generatedEntities.ForEach(x => Destroy(x?.gameObject));
         generatedEntities.Clear();
 
@@ -144,7 +145,6 @@ public class TileGenerator : MonoBehaviour
         // 50 gives 0.
         grid.SetDimensions(size / 50, size / 50, 0.5f);
         grid.center = Vector2.zero;
-        pathGrid.ScanAsync();
 
         float[,] falloff = new float[size, size];
 
@@ -173,6 +173,7 @@ public class TileGenerator : MonoBehaviour
             CheckTile(new Vector3Int(offset.x + x, offset.y + y, 0),
                 GetVal(x / detail + gm.Seed, y / detail + gm.Seed, noiseType) - falloff[x, y],
                 GetVal(x / biomeDetail + gm.Seed, y / biomeDetail + gm.Seed, biomeType));
+        pathGrid.Scan();
 
         envman.Init();
         float dist = float.MaxValue;

@@ -1,6 +1,6 @@
 // Stand-ins for DOTween (tweens that advance frame by frame), Photon Fusion (one local peer: the
 // runner spawns here and an RPC's body runs where it is called) and the A* Pathfinding package
-// (a plain stand-in: nothing in the game reads a scan).
+// (a plain stand-in: a scan lays out each grid graph's nodes).
 using System;
 using System.Collections;
 using Pathfinding;
@@ -90,6 +90,8 @@ namespace Pathfinding
         public float nodeSize;
         public Vector3 center;
 
+        public int nodes;
+
         public void SetDimensions(int width, int depth, float nodeSize) =>
             (this.width, this.depth, this.nodeSize) = (width, depth, nodeSize);
     }
@@ -99,5 +101,8 @@ public class AstarPath : Behaviour
 {
     public NavGraph[] graphs;
 
-    public void ScanAsync() { }
+    public void Scan()
+    {
+        foreach (GridGraph graph in graphs) graph.nodes = graph.width * graph.depth;
+    }
 }

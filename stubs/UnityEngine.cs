@@ -405,6 +405,11 @@ namespace UnityEngine
         }
     }
 
+    public record struct Color32(byte r, byte g, byte b, byte a)
+    {
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+    }
+
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }

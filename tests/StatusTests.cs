@@ -101,7 +101,7 @@ public class StatusTests
         Assert.Equal(new Color(0.75f, 0, 0), gradient[-0.75]);
         gradient.Clear();
         Assert.Equal(Color.clear, gradient[0.5]);
-        Assert.Equal(new Color(0, 192, 0), LibNoise.Unity.Gradient.Terrain[0]);
+        Assert.Equal(new Color(0, 192 / 255f, 0), LibNoise.Unity.Gradient.Terrain[0]);
         Assert.Equal(Color.white, LibNoise.Unity.Gradient.Grayscale[1]);
         Assert.Equal(Color.clear, LibNoise.Unity.Gradient.Empty[0]);
     }

@@ -35,7 +35,8 @@ public class WorldTests
         var generator = TileGenerator.Instance;
         Assert.True(GameManager.Instance.Generated);
         Assert.Equal("Generating...", WorldLoadingManager.instance.text.text);
-        Assert.Equal(1, ((GridGraph)generator.GetComponentInChildren<AstarPath>().graphs[0]).width);
+        var graph = (GridGraph)generator.GetComponentInChildren<AstarPath>().graphs[0];
+        Assert.Equal((1, 1), (graph.width, graph.nodes));
         foreach (TileGenerator.NoiseType type in System.Enum.GetValues(typeof(TileGenerator.NoiseType)))
         {
             generator.noiseType = generator.biomeType = type;
@@ -79,6 +80,8 @@ public class WorldTests
         Assert.NotEqual(seed, GameManager.Instance.Seed);
         Assert.False(first.SetEquals(Land()));
         Assert.All(trees, x => Assert.True(x == null));
+        Game.Frames(1);
+        Assert.NotEmpty(Object.FindObjectsOfType<Tree>());
         GameManager.Instance.Seed = seed;
         generator.GenerateNew(false);
         Assert.True(first.SetEquals(Land()));

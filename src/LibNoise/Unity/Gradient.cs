@@ -23,15 +23,15 @@ namespace LibNoise.Unity
         static Gradient()
         {
             _terrain.m_data = new List<KeyValuePair<double, Color>>();
-            _terrain.m_data.Add(new KeyValuePair<double, Color>(-1.00, new Color( 0, 0, 128))); //deeps
-            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.20, new Color( 32, 64, 128))); //shallow
-            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.04, new Color( 64, 96, 192))); //shore
-            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.02, new Color( 192, 192, 128))); //sand
-            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.00, new Color( 0, 192, 0))); //grass
-            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.25, new Color( 192, 192, 0))); //dirt
-            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.50, new Color( 160, 96, 64))); //rock
-            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.75, new Color( 128, 255, 255))); //snow
-            _terrain.m_data.Add(new KeyValuePair<double, Color>( 1.00, new Color( 255, 255, 255))); //high
+            _terrain.m_data.Add(new KeyValuePair<double, Color>(-1.00, new Color32( 0, 0, 128, 255))); //deeps
+            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.20, new Color32( 32, 64, 128, 255))); //shallow
+            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.04, new Color32( 64, 96, 192, 255))); //shore
+            _terrain.m_data.Add(new KeyValuePair<double, Color>(-0.02, new Color32( 192, 192, 128, 255))); //sand
+            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.00, new Color32( 0, 192, 0, 255))); //grass
+            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.25, new Color32( 192, 192, 0, 255))); //dirt
+            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.50, new Color32( 160, 96, 64, 255))); //rock
+            _terrain.m_data.Add(new KeyValuePair<double, Color>( 0.75, new Color32( 128, 255, 255, 255))); //snow
+            _terrain.m_data.Add(new KeyValuePair<double, Color>( 1.00, new Color32( 255, 255, 255, 255))); //high
             _terrain.m_inverted = false;
 
             _grayscale.m_data = new List<KeyValuePair<double, Color>>();

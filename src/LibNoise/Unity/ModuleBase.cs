@@ -143,7 +143,7 @@ namespace LibNoise.Unity
             {
                 for( int c = 0; c < m_modules.Length; c++ )
                 {
-                    m_modules[c].Dispose();
+                    m_modules[c]?.Dispose();
                     m_modules[c] = null;
                 }
                 m_modules = null;
