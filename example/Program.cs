@@ -105,7 +105,7 @@ public static class Program
         generator.voronoiFreq = 2;
         generator.voronoiDispl = 0.7f;
         generator.billowFreq = 2;
-        generator.billowIacur = 2;
+        generator.billowLacur = 2;
         generator.billowPersist = 0.5f;
         generator.billowOctaves = 2;
         var grass = Tile<Tile>("Grass");

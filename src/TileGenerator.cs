@@ -53,7 +53,7 @@ public class TileGenerator : MonoBehaviour
     public float voronoiDispl;
 
     public float billowFreq;
-    public float billowIacur;
+    [FormerlySerializedAs("billowIacur")] public float billowLacur;
     public float billowPersist;
     public int billowOctaves;
 
@@ -264,7 +264,7 @@ public class TileGenerator : MonoBehaviour
             case NoiseType.Voronoi:
                 return (float)new LibNoise.Generator.Voronoi(voronoiFreq, voronoiDispl, 1, true).GetValue(x, y, 0);
             case NoiseType.Billow:
-                return (float)new LibNoise.Generator.Billow(billowFreq, billowIacur, billowPersist, billowOctaves, 1, LibNoise.QualityMode.High).GetValue(x, y, 0);
+                return (float)new LibNoise.Generator.Billow(billowFreq, billowLacur, billowPersist, billowOctaves, 1, LibNoise.QualityMode.High).GetValue(x, y, 0);
         }
 
         return 0;
