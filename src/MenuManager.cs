@@ -31,11 +31,11 @@ public class MenuManager : MonoBehaviour
             CantDoThat.instance.CantDo("Set a name first.", 0.75f);
             return;
         }
-        bool yes = LoadingManager.CONNECTED ? true : false;
+        bool connected = LoadingManager.CONNECTED;
         // The online flag is written before the connection check, so a failed attempt leaves it
         // false.
-        LoadingManager.PLAYING_ONLINE = yes;
-        if (!yes) 
+        LoadingManager.PLAYING_ONLINE = connected;
+        if (!connected) 
         {
             Debug.LogError("You aren't connected to the internet...");
             return;

@@ -140,11 +140,11 @@ public class TileGenerator : MonoBehaviour
         // This centres the cells. For size 500 the offset is (-250, -250), giving cells -250..249.
         Vector2Int offset = -(new Vector2Int(size, size) / 2);
 
-        GridGraph grid = (GridGraph)pathGrid.graphs[0];
+        GridGraph graph = (GridGraph)pathGrid.graphs[0];
         // Integer division, so size 500 gives a 10 by 10 graph with 0.5 node size. Any size under
         // 50 gives 0.
-        grid.SetDimensions(size / 50, size / 50, 0.5f);
-        grid.center = Vector2.zero;
+        graph.SetDimensions(size / 50, size / 50, 0.5f);
+        graph.center = Vector2.zero;
 
         float[,] falloff = new float[size, size];
 
@@ -178,7 +178,7 @@ public class TileGenerator : MonoBehaviour
         envman.Init();
         float dist = float.MaxValue;
         Vector2 pos = Vector2.zero;
-        Tile water = null;
+        Tile land = null;
         // Water cells are never set, so every non-null cell here is land. Ties keep the first cell
         // found.
         for (int y = baseTilemap.origin.y; y < baseTilemap.origin.y + baseTilemap.size.y; y++)
@@ -191,7 +191,7 @@ public class TileGenerator : MonoBehaviour
             float d = Vector2.Distance(xy, Vector2.zero);
             if (d < dist)
             {
-                water = (Tile)tile;
+                land = (Tile)tile;
                 dist = d;
                 pos = xy;
             }
