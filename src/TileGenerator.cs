@@ -159,10 +159,8 @@ public class TileGenerator : MonoBehaviour
             // v = 0 and 1 at v = 1. With power 3, neg 2.2 and v = 0.5: 0.125 / (0.125 + 1.331) ≈
             // 0.086. falloffNeg must be nonzero, or the centre cell gives 0 / 0.
             float v = Mathf.Max(Mathf.Abs(xf), Mathf.Abs(yf));
-            var fFalloff = Mathf.Pow(v, falloffPower) /
-                           (Mathf.Pow(v, falloffPower) + Mathf.Pow(falloffNeg - falloffNeg * v, falloffPower));
-
-            falloff[x, y] = fFalloff;
+            falloff[x, y] = Mathf.Pow(v, falloffPower) /
+                            (Mathf.Pow(v, falloffPower) + Mathf.Pow(falloffNeg - falloffNeg * v, falloffPower));
         }
 
 
@@ -201,7 +199,7 @@ public class TileGenerator : MonoBehaviour
         // pos is in cell units. Halving it gives world units, and adding the unit direction moves
         // one unit further out. For cell (10, 0) the portal goes to (6, 0). A cell at the origin
         // gives a zero direction. With no land at all, pos stays zero.
-        Vector2 dir = pos - (Vector2)Vector2.zero;
+        Vector2 dir = pos - Vector2.zero;
         dir.Normalize();
         pos = pos * 0.5f + dir;
         portal.transform.position = pos;
